@@ -84,6 +84,7 @@ namespace GTA
 
     public class Player
     {
+        // the player's ped is in a relationship group of its own (1); other peds are in group 0
         public Ped Character { get; } = new Ped(PedHash.Franklin, default(Vector3), 0) { RelationshipGroup = 1 };
         public int Money { get; set; }
         public int WantedLevel { get; set; }

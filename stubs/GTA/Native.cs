@@ -48,10 +48,11 @@ namespace GTA.Native
                 case Hash.GET_CLOCK_HOURS:
                     return World.ClockHours;
                 case Hash.GET_PED_DRAWABLE_VARIATION:
+                    int drawable;
+                    return PedOf(a[0]).Drawables.TryGetValue(Convert.ToInt32(a[1]), out drawable) ? drawable : 0;
                 case Hash.GET_PED_PROP_INDEX:
-                    int index;
-                    bool worn = (hash == Hash.GET_PED_PROP_INDEX ? PedOf(a[0]).Props : PedOf(a[0]).Drawables).TryGetValue(Convert.ToInt32(a[1]), out index);
-                    return worn ? index : hash == Hash.GET_PED_PROP_INDEX ? -1 : 0;
+                    int prop;
+                    return PedOf(a[0]).Props.TryGetValue(Convert.ToInt32(a[1]), out prop) ? prop : -1; // -1: no prop
                 case Hash.GET_OFFSET_FROM_ENTITY_GIVEN_WORLD_COORDS:
                     Entity entity = (Entity)a[0];
                     Vector3 d = new Vector3(Convert.ToSingle(a[1]), Convert.ToSingle(a[2]), Convert.ToSingle(a[3])) - entity.Position;
