@@ -42,7 +42,10 @@ static class Host
                 Ped player = Game.Player.Character;
                 player.Position = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0);
                 player.Heading = float.Parse(w[3]);
-                player.Model = w.Length > 4 ? ModelOf(w[4]) : player.Model;
+                if (w.Length > 4)
+                {
+                    player.Model = ModelOf(w[4]);
+                }
                 break;
             case "ped":
                 Ped ped = new Ped(ModelOf(w[1]), new Vector3(float.Parse(w[2]), float.Parse(w[3]), 0), float.Parse(w[4])) { Money = int.Parse(w[5]), IsCop = w.Contains("cop") };

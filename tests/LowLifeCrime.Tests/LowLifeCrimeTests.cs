@@ -67,6 +67,17 @@ public class LowLifeCrimeTests
         return World.Pickups.Last();
     }
 
+    /// <summary>Aims at the victim: hands up on the first frame, no wallet after 100 more, the wallet on the next.</summary>
+    static void RobWithFullCount(Script script, Ped victim)
+    {
+        Game.Player.Target = victim;
+        Frames(script, 1);
+        Assert.Equal("hands up", victim.CurrentTask);
+        Frames(script, 100);
+        Assert.Empty(World.Pickups);
+        Frames(script, 1);
+    }
+
     static bool Seen(string text) => World.Events.Any(e => e.Contains(text));
 
     // Job 1: the settings file, and every feature on without it
@@ -105,12 +116,7 @@ public class LowLifeCrimeTests
     {
         LowLifeCrime script = Start();
         Ped victim = NewPed();
-        Game.Player.Target = victim;
-        Frames(script, 1);
-        Assert.Equal("hands up", victim.CurrentTask);
-        Frames(script, 100);
-        Assert.Empty(World.Pickups);
-        Frames(script, 1);
+        RobWithFullCount(script, victim);
 
         Pickup wallet = World.Pickups.Single();
         Assert.Equal(PickupType.MoneyCase, wallet.Type);
@@ -232,12 +238,7 @@ public class LowLifeCrimeTests
             first.Position = new Vector3(0, 51, 0);
         }
         Frames(script, 1);
-        Game.Player.Target = second;
-        Frames(script, 1);
-        Assert.Equal("hands up", second.CurrentTask);
-        Frames(script, 100);
-        Assert.Empty(World.Pickups);
-        Frames(script, 1);
+        RobWithFullCount(script, second);
 
         Assert.Single(World.Pickups);
     }
