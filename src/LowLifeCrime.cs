@@ -325,7 +325,7 @@ public class LowLifeCrime : Script
 
     /// <summary>
     /// Called every tick while the player targets a ped. The first qualifying tick starts the
-    /// robbery. Each later tick raises RobMeter, and on the tick it passes 100 (about 101 ticks of
+    /// robbery. Each later tick on that ped raises RobMeter, and on the tick it passes 100 (about 101 ticks of
     /// aiming) the loot is dropped.
     /// </summary>
     void HandleRobbery()
@@ -389,9 +389,9 @@ public class LowLifeCrime : Script
 
                                                                         Function.Call(Hash._PLAY_AMBIENT_SPEECH1, Game.Player.Character.Handle, "Generic_Insult_High", "Speech_Params_Force");
                                                                     }
-                                                                    else
+                                                                    else if (RobbbedPed.Handle == TargetPed.Handle)
                                                                     {
-                                                                        // robbery in progress: robmeter
+                                                                        // robbery of this ped in progress: robmeter
                                                                         Function.Call(Hash.UPDATE_TASK_HANDS_UP_DURATION, TargetPed, 5000); // need to keep their hands up
                                                                         RobMeter++;
                                                                     }

@@ -60,9 +60,10 @@ namespace GTA.Native
                     // the entity's right is its forward turned a quarter clockwise
                     return new Vector3(d.X * f.Y - d.Y * f.X, d.X * f.X + d.Y * f.Y, d.Z);
                 case Hash.TASK_HANDS_UP:
-                case Hash.UPDATE_TASK_HANDS_UP_DURATION:
                     PedOf(a[0]).SetTask("hands up");
                     return null;
+                case Hash.UPDATE_TASK_HANDS_UP_DURATION:
+                    return null; // tasks here have no duration to update
                 case Hash._SET_NOTIFICATION_TEXT_ENTRY:
                 case Hash._SET_TEXT_COMPONENT_FORMAT:
                     text = "";

@@ -196,6 +196,7 @@ public class LowLifeCrimeTests
     [InlineData("near a cop")]
     [InlineData("guard model")]
     [InlineData("already robbed")]
+    [InlineData("another being robbed")]
     public void RobberyRefuses(string why)
     {
         LowLifeCrime script = Start();
@@ -212,6 +213,11 @@ public class LowLifeCrimeTests
         {
             Rob(script, victim);
             World.Pickups.Clear();
+        }
+        if (why == "another being robbed")
+        {
+            Game.Player.Target = NewPed(2, 5);
+            Frames(script, 50);
         }
         Game.Player.Target = victim;
         Frames(script, 102);
