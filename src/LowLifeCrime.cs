@@ -26,7 +26,7 @@ public class LowLifeCrime : Script
     bool MotorcycleRobbery = true;
     bool CanMotorcycleRob = true;
 
-    Ped RobbbedPed;
+    Ped RobbedPed;
     Ped Witness;
     int gametime;
     /// <summary>
@@ -35,7 +35,7 @@ public class LowLifeCrime : Script
     /// </summary>
     int interval = 5000; // 5000ms
 
-    bool RoberyInProgress;
+    bool RobberyInProgress;
 
     public LowLifeCrime()
     {
@@ -259,19 +259,19 @@ public class LowLifeCrime : Script
     /// </summary>
     void HandleRobberyCleanup()
     {
-        if (RoberyInProgress)
+        if (RobberyInProgress)
         {
-            if (CanWeUse(RobbbedPed))
+            if (CanWeUse(RobbedPed))
             {
-                if (RobbbedPed.IsDead || !RobbbedPed.IsInRangeOf(Game.Player.Character.Position, 50f))
+                if (RobbedPed.IsDead || !RobbedPed.IsInRangeOf(Game.Player.Character.Position, 50f))
                 {
-                    RoberyInProgress = false;
+                    RobberyInProgress = false;
                     RobMeter = 0;
                 }
             }
             else
             {
-                RoberyInProgress = false;
+                RobberyInProgress = false;
                 RobMeter = 0;
             }
         }
@@ -357,7 +357,7 @@ public class LowLifeCrime : Script
                                     if (!IsPedInList(TargetPed, PeopleRobbed))
                                     {
                                         // if a robbery is in progress, or if we are aiming at them and they are ahead of us
-                                        if (RoberyInProgress || IsThisEntityAheadThatEntity(Game.Player.Character, TargetPed))
+                                        if (RobberyInProgress || IsThisEntityAheadThatEntity(Game.Player.Character, TargetPed))
                                         {
                                             if (TargetPed.IsOnFoot)
                                             {
@@ -372,10 +372,10 @@ public class LowLifeCrime : Script
                                                                 if (!IsArmed(TargetPed))
                                                                 {
                                                                     // set them to scared, if no rob is in progress
-                                                                    if ((!CanWeUse(RobbbedPed) || RobbbedPed.Handle != TargetPed.Handle) && !RoberyInProgress)
+                                                                    if ((!CanWeUse(RobbedPed) || RobbedPed.Handle != TargetPed.Handle) && !RobberyInProgress)
                                                                     {
-                                                                        RoberyInProgress = true;
-                                                                        RobbbedPed = TargetPed;
+                                                                        RobberyInProgress = true;
+                                                                        RobbedPed = TargetPed;
 
                                                                         // AlwaysKeepTask and BlockPermanentEvents stop the
                                                                         // ped from dropping the hands-up task in reaction to
@@ -389,7 +389,7 @@ public class LowLifeCrime : Script
 
                                                                         Function.Call(Hash._PLAY_AMBIENT_SPEECH1, Game.Player.Character.Handle, "Generic_Insult_High", "Speech_Params_Force");
                                                                     }
-                                                                    else if (RobbbedPed.Handle == TargetPed.Handle)
+                                                                    else if (RobbedPed.Handle == TargetPed.Handle)
                                                                     {
                                                                         // robbery of this ped in progress: robmeter
                                                                         Function.Call(Hash.UPDATE_TASK_HANDS_UP_DURATION, TargetPed, 5000); // need to keep their hands up
@@ -434,7 +434,7 @@ public class LowLifeCrime : Script
                                                                         // Clearing the flag here lets the next target start
                                                                         // a fresh robbery. The victim is already in
                                                                         // PeopleRobbed, so they cannot be chosen again.
-                                                                        RoberyInProgress = false;
+                                                                        RobberyInProgress = false;
                                                                     }
                                                                 }
                                                             }
