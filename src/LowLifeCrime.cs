@@ -139,7 +139,7 @@ public class LowLifeCrime : Script
                         Function.Call((Hash)0xF2DD778C22B15BDA);
                         break;
                     }
-                    else if (IsInExpensivecar(TargetPed))
+                    else if (IsInExpensiveCar(TargetPed))
                     {
                         // supercar check
                         PeoplePresumedRich.Add(TargetPed);
@@ -357,7 +357,7 @@ public class LowLifeCrime : Script
                                     if (!IsPedInList(TargetPed, PeopleRobbed))
                                     {
                                         // if a robbery is in progress, or if we are aiming at them and they are ahead of us
-                                        if (RobberyInProgress || IsThisEntityAheadThatEntity(Game.Player.Character, TargetPed))
+                                        if (RobberyInProgress || IsThisEntityAheadOfThatEntity(Game.Player.Character, TargetPed))
                                         {
                                             if (TargetPed.IsOnFoot)
                                             {
@@ -536,7 +536,7 @@ public class LowLifeCrime : Script
         }
     }
 
-    bool IsInExpensivecar(Ped ped)
+    bool IsInExpensiveCar(Ped ped)
     {
         if (ped.IsSittingInVehicle()) // if they are in a vehicle
         {
@@ -654,7 +654,7 @@ public class LowLifeCrime : Script
     /// Expresses ent1's position in ent2's local frame. A positive Y means ent1 lies in front of
     /// ent2. HandleRobbery passes the player as ent1, so the target must be facing the player.
     /// </summary>
-    bool IsThisEntityAheadThatEntity(Entity ent1, Entity ent2)
+    bool IsThisEntityAheadOfThatEntity(Entity ent1, Entity ent2)
     {
         Vector3 loc1 = ent1.Position;
         return Function.Call<Vector3>(Hash.GET_OFFSET_FROM_ENTITY_GIVEN_WORLD_COORDS, ent2, loc1.X, loc1.Y, loc1.Z).Y > 0;
