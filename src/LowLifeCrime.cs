@@ -611,9 +611,9 @@ public class LowLifeCrime : Script
     /// </summary>
     bool IsMasked(Ped ped)
     {
-        List<int> maskNumbersMaleMini = new List<int>() { 8, 9, 10, 11, 12, 13, 14 };
-        List<int> maskNumbersMaleSBMM = new List<int>() { 14, 15, 16, 17, 18, 19, 20 };
-        List<int> maskNumbersMaleLTS = new List<int>() { 14, 15, 16, 17, 18, 19, 20 };
+        List<int> maskNumbersFranklin = new List<int>() { 8, 9, 10, 11, 12, 13, 14 };
+        List<int> maskNumbersMichael = new List<int>() { 14, 15, 16, 17, 18, 19, 20 };
+        List<int> maskNumbersTrevor = new List<int>() { 14, 15, 16, 17, 18, 19, 20 };
         if (ped.Model == PedHash.FreemodeFemale01 || ped.Model == PedHash.FreemodeMale01)
         {
             if (Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, Game.Player.Character, 1) != 0)
@@ -621,15 +621,15 @@ public class LowLifeCrime : Script
                 return true;
             }
         }
-        if (ped.Model == PedHash.Franklin && maskNumbersMaleMini.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
+        if (ped.Model == PedHash.Franklin && maskNumbersFranklin.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
         {
             return true;
         }
-        if (ped.Model == PedHash.Michael && maskNumbersMaleSBMM.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
+        if (ped.Model == PedHash.Michael && maskNumbersMichael.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
         {
             return true;
         }
-        if (ped.Model == PedHash.Trevor && maskNumbersMaleLTS.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
+        if (ped.Model == PedHash.Trevor && maskNumbersTrevor.Contains(Function.Call<int>(Hash.GET_PED_PROP_INDEX, ped, 0)))
         {
             return true;
         }
