@@ -42,7 +42,7 @@ public class LowLifeCrime : Script
         Tick += OnTick;
         LoadSettings();
 
-		if (File.Exists("scripts\\\\Rob People.dll"))
+		if (File.Exists("scripts\\Rob People.dll"))
         {
 			WarnPlayer("~c~持枪抢劫v1.1", "旧版本", "请删除People.dll .Sytalix汉化");
 		}

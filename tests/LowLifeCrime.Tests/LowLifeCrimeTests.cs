@@ -104,7 +104,7 @@ public class LowLifeCrimeTests
     public void OldVersionGivesWarning()
     {
         string folder = Folder(null);
-        File.WriteAllText(Path.Combine(folder, "scripts\\\\Rob People.dll"), "");
+        File.WriteAllText(Path.Combine(folder, "scripts\\Rob People.dll"), "");
         Start(folder);
 
         Assert.True(Seen("旧版本"));
