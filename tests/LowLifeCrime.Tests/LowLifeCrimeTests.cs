@@ -80,7 +80,7 @@ public class LowLifeCrimeTests
 
     static bool Seen(string text) => World.Events.Any(e => e.Contains(text));
 
-    // Job 1: the settings file, and every feature on without it
+    // the settings file, and every feature on without it
     [Theory]
     [InlineData(null, true)]
     [InlineData("[ARMED_ROBBERIES]\nArmed_Robberies=false\n[MOTORCYLE_ROBBERIES]\nMotorcycleRobbery=false\n", false)]
@@ -99,7 +99,6 @@ public class LowLifeCrimeTests
         Assert.Equal(on ? 0 : 50, passer.Money);
     }
 
-    // Job 2
     [Fact]
     public void OldVersionGivesWarning()
     {
@@ -110,7 +109,6 @@ public class LowLifeCrimeTests
         Assert.True(Seen("旧版本"));
     }
 
-    // Job 3
     [Fact]
     public void ArmedRobberyDropsTheWalletAfterAHundredFramesOfAiming()
     {
@@ -126,7 +124,6 @@ public class LowLifeCrimeTests
         Assert.Equal("flee ped 1", victim.CurrentTask);
     }
 
-    // Job 4
     [Fact]
     public void VictimReportsOnceBeyondFortyMetres()
     {
@@ -143,7 +140,6 @@ public class LowLifeCrimeTests
         Assert.Equal("phone", victim.CurrentTask);
     }
 
-    // Job 5
     [Fact]
     public void ScanTagsAtmUsersAndSupercarDrivers()
     {
@@ -168,7 +164,6 @@ public class LowLifeCrimeTests
         Assert.False(atm.CurrentBlip.Exists());
     }
 
-    // Job 6
     [Fact]
     public void MotorcycleRobberyTakesTheWalletsWithinTwoMetres()
     {
@@ -187,8 +182,6 @@ public class LowLifeCrimeTests
         Frames(script, 1);
         Assert.Equal(1, Game.Player.WantedLevel);
     }
-
-    // The rules the jobs rest on
 
     [Theory]
     [InlineData("armed")]
